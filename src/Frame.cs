@@ -88,7 +88,7 @@ public class Frame : MonoBehaviour {
 	    }
 
 	    // Nothing below is drawn unless the planner screen is active.
-	    if(dirtyMenu.screen != Screen.planner)
+	    if(dirtyMenu.screen != MenuState.clear)
 	        return;
 
 	    // HACK, we're really hackin' rite here

@@ -14,7 +14,6 @@ public class dirtyMenu : MonoBehaviour
 	/// The static screen field stays the same across scene loads and is set from other scripts via
 	/// setMenu.
 	/// </summary>
-	public enum MenuState{menu, loading, credits, victory};
 	public static MenuState screen = MenuState.menu;
 	
 	public static float startTime = 0f;

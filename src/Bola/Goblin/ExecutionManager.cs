@@ -73,7 +73,7 @@ namespace Bola.Goblin
 		
 		public void AppendPlan(Plan plan) {
             foreach (KeyValuePair<int, BolaAction> step in plan.steps) {
-                plan.AppendAction(step.Key, step.Value);
+                this.plan.AppendAction(step.Key, step.Value);
                 queuedActions.Add(step.Key);
             }
 
@@ -81,7 +81,7 @@ namespace Bola.Goblin
 				int x = plan.steps.IndexOfKey(pair[0]);
 				int y = plan.steps.IndexOfKey(pair[1]);
 				
-				plan.AddOrdering(new int[] { x, y });
+				this.plan.AddOrdering(new int[] { x, y });
             }
 		}
 		

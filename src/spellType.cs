@@ -1,0 +1,1 @@
+public enum spellType{light, love, kill, alchemy, teleport};
