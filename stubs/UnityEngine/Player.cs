@@ -68,11 +68,11 @@ namespace UnityEngine
 
 		static bool Runs(MonoBehaviour b) { return b.enabled && b.gameObject.activeInHierarchy; }
 
-		/// <summary>Sends a message to the enabled behaviours of active objects.</summary>
+		/// <summary>Sends a message to the started, enabled behaviours of active objects.</summary>
 		static void Broadcast(string message)
 		{
 			foreach (MonoBehaviour b in Behaviours())
-				if (Runs(b)) Send(b, message);
+				if (b.started && Runs(b)) Send(b, message);
 		}
 
 		internal static void Step(Coroutine c)
@@ -155,7 +155,6 @@ namespace UnityEngine
 		static bool PointOf(GameObject go, out Vector2 point)
 		{
 			point = default(Vector2);
-			if (go == null) return false;
 			foreach (GameObject c in Live())
 			{
 				Camera cam = c.GetComponent<Camera>();
@@ -176,7 +175,7 @@ namespace UnityEngine
 			{
 				Renderer r = go.GetComponent<Renderer>();
 				Vector2 p;
-				if (r == null || !r.enabled || !PointOf(go, out p)) continue;
+				if (r == null || !r.enabled || !go.activeInHierarchy || !PointOf(go, out p)) continue;
 				Animation a = go.GetComponentInChildren<Animation>();
 				Out.WriteLine("object " + go.name + " " + p.x + " " + p.y + (a == null || a.clip == null ? string.Empty : " " + a.clip));
 			}
@@ -207,7 +206,8 @@ namespace UnityEngine
 				}
 				else if (w[0] == "click" && w.Length == 2)
 				{
-					click = PointOf(GameObject.Find(w[1]), out mouse);
+					foreach (GameObject go in Live())
+						if (!click && go.name == w[1] && go.activeInHierarchy) click = PointOf(go, out mouse);
 					if (!click) Out.WriteLine("not seen: " + w[1]);
 				}
 				else if (w[0] == "wait" && w.Length == 2)
