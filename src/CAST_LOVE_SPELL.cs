@@ -36,6 +36,7 @@ public class CAST_LOVE_SPELL : BolaAction
         arguments.TryGetValue("character", out actor);
         arguments.TryGetValue("target", out target);
         arguments.TryGetValue("spell", out item);
+        arguments.TryGetValue("location", out location);
 
         worldcutting = false;
 
