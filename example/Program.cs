@@ -14,5 +14,7 @@ public static class Program
 		Player.Scenes[2] = Scenes.Menu;
 		Player.Scenes[5] = Scenes.Empty;
 		Player.Run(Console.In, Console.Out);
+		// The player's process ends at quit, and the game's threads with it.
+		Environment.Exit(0);
 	}
 }
