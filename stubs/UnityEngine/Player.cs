@@ -112,6 +112,14 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in woken) Send(b, "Awake");
 		}
 
+		/// <summary>Loads a registered scene at once, as the next frame would (for tests of the
+		/// scripts' rules).</summary>
+		public static void Load(int level)
+		{
+			Application.LoadLevel(level);
+			Load();
+		}
+
 		/// <summary>One fixed frame: load, Start, the click's OnGUI pass, Update, coroutines and
 		/// the Repaint pass.</summary>
 		static void Frame(bool click)

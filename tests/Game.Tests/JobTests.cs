@@ -218,6 +218,8 @@ public class JobTests
 		string output = Play(Steps(walks, Walk("market", "camp"), "screen"));
 		Assert.Contains("\"You've run out of mana! Try a shorter plan.\" Bubble", output);
 		Assert.Contains("\"0\" Manna", output);
+		// 25 small steps are 725 px, so the list starts 275 px higher to keep its bottom.
+		Assert.Contains("Box 29,-21,240,29 \"Walk to the market.\" Small Action", output);
 		Assert.Contains("object merchant", output);
 	}
 

@@ -1,0 +1,278 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Xml;
+using Bola.Goblin;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The rules the jobs rest on, run in this process on the town as the example's scene builder makes
+/// it, with the planner stand-in on a port of its own.
+/// </summary>
+public class RuleTests
+{
+	static int plannerPort;
+
+	static RuleTests()
+	{
+		// As the engine does: an exception that ends a background thread is printed, the game goes on.
+		ExceptionHandling.SetUnhandledExceptionHandler(e => { Console.WriteLine("exception: " + e.Message); return true; });
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		plannerPort = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		Process planner = Process.Start(new ProcessStartInfo("java", "-jar \"" + Path.Combine(AppContext.BaseDirectory, "Planner", "Planner.jar") + "\" " + plannerPort) { RedirectStandardOutput = true });
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => planner.Kill();
+	}
+
+	/// <summary>A fresh town; with connect, its client talks to the planner.</summary>
+	static BolaClient Town(bool connect)
+	{
+		Player.Scenes[1] = Scenes.Town;
+		Player.Load(1);
+		LoggingController.logControl = new GameObject("log").AddComponent<LoggingController>();
+		LoggingController.logControl.eventLog = new List<string>();
+		BolaClient client = GameObject.Find("BolaManager").GetComponent<BolaClient>();
+		if (connect) client.Initialize("localhost", plannerPort);
+		return client;
+	}
+
+	static GameObject Find(string name) { return GameObject.Find(name); }
+
+	static void Finish(IEnumerator routine)
+	{
+		for (int i = 0; routine.MoveNext(); i++)
+		{
+			Assert.True(i < 5000, "no reply");
+			Thread.Sleep(1);
+		}
+	}
+
+	static BolaAction Action(string name, params string[] arguments)
+	{
+		Dictionary<string, GameObject> found = new Dictionary<string, GameObject>();
+		for (int i = 0; i < arguments.Length; i += 2) found.Add(arguments[i], Find(arguments[i + 1]));
+		return BolaActionFactory.MakeAction(name, found);
+	}
+
+	[Fact]
+	public void TranslatorPredicates()
+	{
+		Town(false);
+		GameObject goblin = new GameObject("goblin");
+		Assert.Equal("You fool! Bring me the tonic!", ActionTranslator.Translate(new Predicate("has", new[] { goblin, Find("tonic") })));
+		Assert.Equal("You fool! You need a torch to enter a dark place!", ActionTranslator.Translate(new Predicate("has", new[] { goblin, Find("spell_torch") })));
+		Assert.Equal("You fool! You need sword!", ActionTranslator.Translate(new Predicate("has", new[] { goblin, Find("sword") })));
+		Assert.Equal("You fool! You can only hold five items at once!", ActionTranslator.Translate(new Predicate("full", new[] { goblin })));
+		Assert.Equal("You fool! You've been killed!", ActionTranslator.Translate(new Predicate("alive", new[] { goblin })));
+		Assert.Equal("You fool! He's dead!", ActionTranslator.Translate(new Predicate("alive", new[] { Find("witch") })));
+		Assert.Equal("You fool! Get closer!", ActionTranslator.Translate(new Predicate("at", new[] { goblin, Find("camp") })));
+		Assert.Equal("You fool! has moneysword", ActionTranslator.Translate(new Predicate("has", new[] { Find("money"), Find("sword") })));
+		Assert.Equal("You fool! food money", ActionTranslator.Translate(new Predicate("food", new[] { Find("money") })));
+	}
+
+	[Fact]
+	public void TranslatorPddlText()
+	{
+		Town(false);
+		Assert.Equal("Walk to the cave ledge.", ActionTranslator.Translate("(action=walk character=goblin from=camp to=caveLedge)"));
+		Assert.Equal("Take the money.", ActionTranslator.Translate("(action=pickup character=goblin item=money_2 location=camp)"));
+		Assert.Equal("Steal the torch.", ActionTranslator.Translate("(action=pickup character=goblin item=torch location=tavern)"));
+		Assert.Equal("Take the sword.", ActionTranslator.Translate("(action=pickup character=goblin item=sword location=cave)"));
+		Assert.Equal("Give the money to...", ActionTranslator.Translate("@(action=give character=goblin item=spell_money receiver=something location=camp)"));
+		Assert.Equal("Drink the ale.", ActionTranslator.Translate("(action=eat character=goblin food=ale)"));
+		Assert.Equal("Eat the tonic.", ActionTranslator.Translate("(action=eat character=goblin food=tonic)"));
+		Assert.Equal("Poison...", ActionTranslator.Translate("I2(action=poison character=goblin poison=something food=something)"));
+		Assert.Equal("Cast \"Kill\" on the witch", ActionTranslator.Translate("@(action=cast_kill_spell character=goblin spell=kill_spell target=witch location=camp)"));
+		Assert.Equal("Examine the Light spell.", ActionTranslator.Translate("(action=lookat character=goblin item=light_spell)"));
+		// A wrong number of arguments or an unknown action gives the text back as it came.
+		Assert.Equal("(action=walk character=goblin to=camp)", ActionTranslator.Translate("(action=walk character=goblin to=camp)"));
+		Assert.Equal("(action=dance character=goblin)", ActionTranslator.Translate("(action=dance character=goblin)"));
+	}
+
+	[Fact]
+	public void TranslatorActionsByTheirArguments()
+	{
+		Town(false);
+		Assert.Equal("Trade your money for the tonic.", ActionTranslator.Translate(Action("trade", "character", "merchant", "character_item", "money", "seller", "merchant", "seller_item", "tonic", "location", "market")));
+		Assert.Equal("Attack the wolf.", ActionTranslator.Translate(Action("attack", "character", "witch", "target", "wolf", "location", "camp")));
+		Assert.Equal("Take the money.", ActionTranslator.Translate(Action("pickup", "character", "witch", "item", "money", "location", "camp")));
+	}
+
+	[Fact]
+	public void PlanXmlBothWays()
+	{
+		Town(false);
+		Plan plan = new Plan(new List<BolaAction> {
+			Action("walk", "character", "witch", "from", "camp", "to", "market"),
+			Action("talkto", "character", "witch", "partner", "merchant"),
+			Action("lookat", "character", "witch", "item", "tonic") });
+		Assert.Equal(new[] { new[] { 0, 1 }, new[] { 1, 2 } }, plan.orderings);
+
+		XmlDocument sent = new GetPlanRequest(plan).WriteXml(7);
+		Assert.Equal("7", sent.DocumentElement.GetAttribute("transaction"));
+		Assert.Equal("<ordering><head>1</head><tail>0</tail></ordering>", sent.GetElementsByTagName("ordering")[0].OuterXml);
+
+		Plan back = new GetPlanRequest(sent).plan;
+		Assert.Equal(plan.orderings, back.orderings);
+		Assert.IsType<WALK>(back.steps[0]);
+		Assert.IsType<LOOKAT>(back.steps[2]);
+		Assert.Equal(Find("market"), back.steps[0].arguments["to"]);
+		Assert.Equal("talkto", back.steps[1].altName);
+
+		XmlDocument report = back.steps[1].WriteXml(9);
+		Assert.Equal("<ActionExecutedReport transaction=\"9\"><step id=\"0\"><name>talkto</name><parameters><parameter name=\"character\">witch</parameter><parameter name=\"partner\">merchant</parameter></parameters></step></ActionExecutedReport>", report.OuterXml);
+
+		// A step id given twice keeps the first action but still adds its ordering.
+		plan.AppendAction(1, Action("lookat", "character", "witch", "item", "money"));
+		Assert.IsType<TALKTO>(plan.steps[1]);
+		Assert.Equal(3, plan.orderings.Count);
+	}
+
+	[Fact]
+	public void ExecutionWaitsForTheTailAndDropsAFailedStep()
+	{
+		BolaClient client = Town(true);
+		ExecutionManager manager = client.executionManager;
+		manager.client = client;
+		manager.Start();
+		Frame.pause = false;
+		Frame.bubbleOn = false;
+		Frame sidebar = Find("Sidebar").GetComponent<Frame>();
+		Plan plan = new Plan(new List<BolaAction> {
+			Action("lookat", "character", "witch", "item", "money"),
+			Action("lookat", "character", "witch", "item", "sword") });
+		manager.SetPlan(plan);
+
+		manager.Update();
+		Assert.Equal("A few coins.", sidebar.message);
+		Frame.pause = false;
+		manager.Update();
+		Assert.Equal(new[] { 1 }, manager.queuedActions);
+		Frame.bubbleOn = false;
+		manager.Update();
+		Assert.Equal(new[] { 0 }, manager.completedActions);
+		Assert.Equal("A rusty sword.", sidebar.message);
+
+		Find("merchant").GetComponent<UnitController>().alive = false;
+		Frame.pause = false;
+		Frame.bubbleOn = false;
+		manager.SetPlan(new Plan(new List<BolaAction> { Action("lookat", "character", "merchant", "item", "tonic") }));
+		manager.Update();
+		Assert.Empty(manager.queuedActions);
+		Assert.Empty(manager.currentActions);
+		Assert.Equal("A rusty sword.", sidebar.message);
+
+		// A plan appended with its orderings joins the manager's plan.
+		manager.AppendPlan(plan);
+		Assert.Equal(2, manager.plan.steps.Count);
+		Assert.Equal(2, manager.plan.orderings.Count);
+	}
+
+	[Fact]
+	public void ClientMatchesRepliesByTransaction()
+	{
+		BolaClient client = Town(true);
+		client.SendToServer("<SetProblemRequest transaction=\"41\"><problem>goblin</problem></SetProblemRequest>");
+		Thread.Sleep(100);
+		client.SendToServer("<AbortPlanReport transaction=\"42\"/>");
+		string reply = null;
+		for (int i = 0; i < 5000 && reply == null; i++)
+		{
+			Thread.Sleep(1);
+			reply = client.socketListener.GetMessage(42);
+		}
+		Assert.Equal("<AbortPlanResponse transaction=\"42\"/>", reply);
+		Assert.Null(client.socketListener.GetMessage(42));
+		Assert.Equal("<SetProblemResponse transaction=\"41\"/>", client.socketListener.GetMessage(41));
+
+		Plan plan = new Plan(new List<BolaAction> { Action("walk", "character", "witch", "from", "camp", "to", "market") });
+		Finish(client.GetPlan(new GetPlanRequest(plan)));
+		Assert.IsType<WALK>(client.executionManager.plan.steps[0]);
+		Assert.Equal(new[] { 0 }, client.executionManager.queuedActions);
+	}
+
+	[Fact]
+	public void AchievementsTakePointsOffTheRawScore()
+	{
+		Town(false);
+		Scenes.Menu();
+		achievementController.Reset();
+		Frame.score = 40;
+		dirtyMenu.setMenu(MenuState.victory);
+		Assert.Equal(32, Frame.score);
+		Assert.Equal(new[] { false, false, true, false, true, false }, dirtyMenu.achieved);
+
+		Array.Clear(dirtyMenu.achieved);
+		achievementController.numSpellsCast = 3;
+		achievementController.numTrades = 3;
+		achievementController.numItemsStolen = 1;
+		achievementController.numUnarmedHumansKilled = 2;
+		achievementController.numHumansKilled = 3;
+		Frame.score = 40;
+		dirtyMenu.setMenu(MenuState.victory);
+		Assert.Equal(19, Frame.score);
+		Assert.Equal(new[] { true, true, false, true, false, true }, dirtyMenu.achieved);
+		achievementController.Reset();
+		Array.Clear(dirtyMenu.achieved);
+		Frame.score = 0;
+		dirtyMenu.screen = MenuState.menu;
+	}
+
+	[Fact]
+	public void InteractiveOptionsTradeAndItsAnswer()
+	{
+		Town(false);
+		Assert.Equal(new[] { Interact.Trade, Interact.LookAt }, Find("tonic").GetComponent<Interactive>().options);
+		Assert.Equal(new[] { Interact.Take, Interact.LookAt }, Find("money").GetComponent<Interactive>().options);
+		Assert.Equal(new[] { Interact.Take, Interact.LookAt }, Find("torch").GetComponent<Interactive>().options);
+		Assert.Equal(Find("bandit"), Find("money_2").GetComponent<LootController>().MyOwnerObj);
+
+		GameObject witch = Find("witch");
+		Interactive tonic = Find("tonic").GetComponent<Interactive>();
+		Assert.Equal("#You don't have what I want.", tonic.pddl(Interact.Trade, witch));
+		tonic.RadialInit(witch);
+		Assert.Equal(1, tonic.numOptions);
+
+		UnitController unit = witch.GetComponent<UnitController>();
+		unit.myInventory[3] = Find("money");
+		tonic.exchange = new[] { "sword", "money", "money_2" };
+		unit.myInventory[1] = Find("money_2");
+		Assert.Equal(Find("money"), tonic.trade(unit.myInventory));
+		Assert.Equal("(action=trade character=witch character_item=money seller=merchant seller_item=tonic location=camp)", tonic.pddl(Interact.Trade, witch));
+	}
+
+	[Fact]
+	public void PathsFollowTheDestinationNames()
+	{
+		Town(false);
+		location camp = Find("camp").GetComponent<location>();
+		Assert.Equal(new[] { Find("market") }, camp.getPath("market"));
+		Assert.Equal(new[] { Find("tower") }, camp.getPath("tower"));
+		Assert.Null(camp.getPath("camp"));
+	}
+
+	[Fact]
+	public void RadialSliceFollowsTheMouseOnTheUpperRing()
+	{
+		string[] hovers = { "890 284", "803 334", "890 434", "890 354", "890 200" };
+		List<string> steps = new List<string>(global::Start.Town) { "click witch" };
+		foreach (string point in hovers) steps.AddRange(new[] { "move " + point, "screen" });
+		string[] screens = global::Start.Play(steps.ToArray()).Split("\ncursor ");
+		Assert.Contains("\"Examine the witch.\" Banner", screens[0]);
+		Assert.Contains("circle5", screens[0]);
+		Assert.Contains("\"Attack the witch.\" Banner", screens[1]);
+		for (int i = 2; i < hovers.Length; i++)
+		{
+			Assert.Contains("\"Select an Action!\" Banner", screens[i]);
+			Assert.DoesNotContain("circle5", screens[i]);
+		}
+	}
+}
