@@ -180,6 +180,7 @@ public class RuleTests
 	public void ClientMatchesRepliesByTransaction()
 	{
 		BolaClient client = Town(true);
+		Finish(client.SetProblem("goblin"));
 		client.SendToServer("<SetProblemRequest transaction=\"41\"><problem>goblin</problem></SetProblemRequest>");
 		Thread.Sleep(100);
 		client.SendToServer("<AbortPlanReport transaction=\"42\"/>");
