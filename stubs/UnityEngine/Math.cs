@@ -20,8 +20,6 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistance)
 		{

@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static void Log(object message) { Player.Out.WriteLine("log: " + message); }
 	}
 
-	public enum CursorMode { Auto, ForceSoftware }
+	public enum CursorMode { Auto }
 
 	public static class Cursor
 	{
@@ -121,14 +121,12 @@ namespace UnityEngine
 	public struct Ray
 	{
 		public Vector3 origin;
-		public Vector3 direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		public Ray(Vector3 origin) { this.origin = origin; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
@@ -139,7 +137,7 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			Vector3 c = transform.position;
-			return new Ray(new Vector3(c.x + p.x - Screen.width / 2, c.y, c.z + p.y - Screen.height / 2), Vector3.down);
+			return new Ray(new Vector3(c.x + p.x - Screen.width / 2, c.y, c.z + p.y - Screen.height / 2));
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 w)
@@ -170,7 +168,6 @@ namespace UnityEngine
 				if (Math.Abs(ray.origin.x - p.x) <= box.size.x / 2 && Math.Abs(ray.origin.z - p.z) <= box.size.z / 2)
 				{
 					hit.collider = box;
-					hit.point = new Vector3(ray.origin.x, p.y, ray.origin.z);
 					return true;
 				}
 			}
