@@ -251,6 +251,27 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void CameraCutsToAnotherCharactersStepAndBack()
+	{
+		Town(false);
+		CinematicController cameras = Find("CinematicController").GetComponent<CinematicController>();
+		Camera camp = Find("campCam").GetComponent<Camera>(), market = Find("marketCam").GetComponent<Camera>();
+		cameras.GoblinLocation = camp.gameObject;
+		UnitController merchant = Find("merchant").GetComponent<UnitController>();
+		merchant.MyState = "GIVING";
+		cameras.CutToCam("market", "market", merchant.gameObject);
+		Assert.True(market.enabled && !camp.enabled);
+		// Update, sent by the engine, keeps the cut while the merchant acts and ends it after.
+		System.Reflection.MethodInfo update = typeof(CinematicController).GetMethod("Update", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		update.Invoke(cameras, null);
+		Assert.Equal("CUTTING", cameras.camState);
+		merchant.MyState = "IDLE";
+		update.Invoke(cameras, null);
+		Assert.Equal("IDLE", cameras.camState);
+		Assert.True(camp.enabled && !market.enabled);
+	}
+
+	[Fact]
 	public void PathsFollowTheDestinationNames()
 	{
 		Town(false);
