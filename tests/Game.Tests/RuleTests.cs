@@ -16,20 +16,31 @@ using Xunit;
 /// The rules the jobs rest on, run in this process on the town as the example's scene builder makes
 /// it, with the planner stand-in on a port of its own.
 /// </summary>
-public class RuleTests
+public class RuleTests : IClassFixture<RuleTests.Planner>
 {
 	static int plannerPort;
 
-	static RuleTests()
+	/// <summary>The planner stand-in on a free port, ended after the tests.</summary>
+	public class Planner : IDisposable
 	{
-		// As the engine does: an exception that ends a background thread is printed, the game goes on.
-		ExceptionHandling.SetUnhandledExceptionHandler(e => { Console.WriteLine("exception: " + e.Message); return true; });
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		plannerPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		Process planner = Process.Start(new ProcessStartInfo("java", "-jar \"" + Path.Combine(AppContext.BaseDirectory, "Planner", "Planner.jar") + "\" " + plannerPort) { RedirectStandardOutput = true });
-		AppDomain.CurrentDomain.ProcessExit += (sender, e) => planner.Kill();
+		readonly Process planner;
+
+		public Planner()
+		{
+			// As the engine does: an exception that ends a background thread is printed, the game goes on.
+			ExceptionHandling.SetUnhandledExceptionHandler(e => { Console.WriteLine("exception: " + e.Message); return true; });
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			plannerPort = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			planner = Process.Start(new ProcessStartInfo("java", "-jar \"" + Path.Combine(AppContext.BaseDirectory, "Planner", "Planner.jar") + "\" " + plannerPort) { RedirectStandardOutput = true });
+		}
+
+		public void Dispose()
+		{
+			planner.Kill();
+			planner.WaitForExit();
+		}
 	}
 
 	/// <summary>A fresh town; with connect, its client talks to the planner.</summary>
