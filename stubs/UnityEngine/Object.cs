@@ -41,11 +41,10 @@ namespace UnityEngine
 				map[c] = clone;
 				made.Add(clone);
 			}
-			for (int i = 0, j = 0; i < source.components.Count; i++)
+			foreach (Component c in source.components)
 			{
-				Component c = source.components[i];
 				if (c is Transform) continue;
-				Component clone = made[j++];
+				Component clone = (Component)map[c];
 				for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						f.SetValue(clone, CopyValue(f.GetValue(c), map));

@@ -121,7 +121,7 @@ public class JobTests
 	}
 
 	static readonly string[] aleBought = Steps(Town, Take("money"), Take("money_2"), Walk("camp", "tavern"),
-		Choose("ale", 0, 2), "wait 3", ScrollOk, "wait 0.1");
+		Choose("ale", 0, 2), "wait 3", ScrollOk);
 
 	[Fact]
 	public void Job06g_Drink()
@@ -136,7 +136,7 @@ public class JobTests
 	public void Job06h_PoisonOnlyFood()
 	{
 		string output = Play(Steps(aleBought, Walk("tavern", "market"), Take("poison"),
-			ChooseHeld(1, 0, 3), "click 343 723", "wait 0.1", "screen", BubbleOk, "wait 0.1",
+			ChooseHeld(1, 0, 3), "click 343 723", "wait 0.1", "screen", BubbleOk,
 			ChooseHeld(1, 0, 3), "click 529 723", "wait 2", "screen"));
 		Assert.Contains("\"You fool! You can only poison food!\" Bubble", output);
 		Assert.Contains("\"Poison the ale.\" Small Action", output);
@@ -175,7 +175,7 @@ public class JobTests
 	public void Job06l_AlchemyMakesMoneyButNotOfItself()
 	{
 		string output = Play(Steps(Town, Take("alchemy_spell"), Take("money"),
-			ChooseHeld(0, 0, 2), "click 343 723", "wait 0.1", "screen", BubbleOk, "wait 0.1",
+			ChooseHeld(0, 0, 2), "click 343 723", "wait 0.1", "screen", BubbleOk,
 			ChooseHeld(0, 0, 2), "click 436 723", "wait 2", "screen"));
 		Assert.Contains("\"You fool! You can't cast the alchemy spell on itself!\" Bubble", output);
 		Assert.Contains("\"Cast \"Alchemy\" on the money.\" Small Action", output);
