@@ -16,7 +16,7 @@ public class ActionTranslator : UnityEngine.MonoBehaviour
     {
     }
 
-    static private char[] delimiters = { '(', ' ', ')', '=', '!', '@', 'I', '2', '#' };
+    static private char[] delimiters = { '(', ' ', ')', '=', '!', '@', '#' };
     static private string fail = "Translator: Invalid Syntax!";
 
     /// <summary>
@@ -153,12 +153,13 @@ public class ActionTranslator : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// Splitting on the delimiters and keeping every second token assumes the text alternates
 	/// between other tokens and the ones kept; the first kept token is the action and the rest are
-	/// its arguments.
+	/// its arguments. A prefix before the '(', such as "I2", is left out, so names keep every letter
+	/// and digit.
 	/// </summary>
 	public static string Translate(string pddl, string name = "goblin") {
 		principalName = name;
 		string str = string.Empty;
-		string[] words = pddl.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = pddl.Substring(pddl.IndexOf('(') + 1).Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 		List<string> temp = new List<string>();
 		for (int i = 1; i < words.Length; i += 2) {
 			temp.Add(words[i]);
@@ -282,7 +283,7 @@ public class ActionTranslator : UnityEngine.MonoBehaviour
 	}
 	private static string trade(string[] words) {
 		if (words.Length != 5) { return fail; }
-		if (words[1].Equals("something")) { return "Trade your " + Clean(words[1]) + " for..."; }
+		if (words[3].Equals("something")) { return "Trade your " + Clean(words[1]) + " for..."; }
 		return "Trade your " + Clean(words[1]) + " for the " + Clean(words[3]) + "."; 
 	}
 	private static string poison(string[] words) {

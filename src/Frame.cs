@@ -187,7 +187,7 @@ public class Frame : MonoBehaviour {
 
 		if(!BolaManager.planningMode){
 			// The stop button is disabled while the goblin is heading to the tower.
-			if(goblin.GetComponent<UnitController>().MyDestination != null && goblin.GetComponent<UnitController>().MyDestination.name.Equals("tower")){
+			if(goblin != null && goblin.GetComponent<UnitController>().MyDestination != null && goblin.GetComponent<UnitController>().MyDestination.name.Equals("tower")){
 				Rect stop = new Rect(809, 675, 80, 80);
 				GUI.DrawTexture(stop, stop_disabled);
 			} else if(GUI.Button(new Rect(809, 675, 80, 80), string.Empty, skin.GetStyle("Stop"))){
@@ -490,13 +490,13 @@ public class Frame : MonoBehaviour {
 	}
 	
 	// returns true iff plan manager should proceed to add action
-	// if we are in planningMode and have 0 manna
+	// if we are in planningMode and have 0 manna or less
 	public bool AddAction(BolaAction action) {
 		if(action.GetType().Equals(typeof(TALKTO)) || action.GetType().Equals(typeof(LOOKAT))) {
 			return false;
 		}
 
-		if (Frame.manna == 0 && BolaManager.planningMode) {
+		if (Frame.manna <= 0 && BolaManager.planningMode) {
 			Alert("You've run out of mana! Try a shorter plan.", null);
 			return false;
 		}

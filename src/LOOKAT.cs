@@ -36,16 +36,15 @@ public class LOOKAT : BolaAction {
 	}
 	
 	public override Predicate CheckPreconditions() {
-		// The location is read from the actor each time, so it follows wherever the actor
-		// currently is.
-		location = actorController.MyLocObj;
+		// The location is read from the item, or the character looked at, each time, so it
+		// follows wherever that is now.
+		location = itemController != null ? itemController.MyLocObj : item.GetComponent<UnitController>().MyLocObj;
 		
 		if (actorController.alive) {
 			if (actorController.MyLocation.Equals(location.name)) {
 				// No preconditions
 			} else {
-				// The "at" predicate names the item, not the actor, even though the test compares
-				// the actor's location.
+				// The "at" predicate names the item and its location, where the actor is not.
 				return new Predicate("at", new GameObject[] { item, GameObject.Find(location.name) } );
 			}
 		} else {

@@ -165,7 +165,7 @@ public class RadialGUI : MonoBehaviour {
         // Gives the centre angle of a slice: pieSlice 1 of 4 is at pi/2 - pi/4 = pi/4. Subtracting
         // from clickPosition mirrors the point through the centre.
         float rad_pie = 2 * Mathf.PI / numSlices * pieSlice - 2 * Mathf.PI / numSlices / 2;
-        float dim = scaleFactor * imgDim / 3;
+        float dim = imgDim / 3;
         float x_offset = dim * Mathf.Cos(rad_pie);
         float y_offset = dim * Mathf.Sin(rad_pie);
         return new Vector2(clickPosition.x - x_offset, clickPosition.y - y_offset);
@@ -173,9 +173,8 @@ public class RadialGUI : MonoBehaviour {
 
     private int WhichPieInMenu(float angle, int pieSlices)
     {
-        // The integer division 360 / pieSlices only divides evenly for counts that go into 360; 7
-        // slices use 51 rather than 51.43.
-        return (int)(angle / (360 / pieSlices));
+        // The slice width is kept as a fraction: 14 slices are 25.71 degrees wide, not 25.
+        return (int)(angle / (360f / pieSlices));
     }
 
     /// <summary>
@@ -228,7 +227,7 @@ public class RadialGUI : MonoBehaviour {
         float deltax = mousePos.x - clickPosition.x;
         float deltay = mousePos.y - clickPosition.y;
         float distFromMouseToCenter = Mathf.Sqrt(Mathf.Pow(deltax, 2) + Mathf.Pow(deltay, 2));
-        return (distFromMouseToCenter <= scaleFactor * imgDim / 2
+        return (distFromMouseToCenter <= imgDim / 2
             && distFromMouseToCenter >= innerCircle);
     }
 

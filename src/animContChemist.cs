@@ -39,7 +39,7 @@ public class animContChemist : MonoBehaviour {
 			myAnim.CrossFade("walk1");
 			animation["walk1"].speed = 1.45f;
 		}
-		else {
+		else if(!myUnit.MyState.Equals("TAKING") && !myUnit.MyState.Equals("GIVING")) {
 			myAnim.CrossFade("idle1");
 		}
 		

@@ -6,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.ExceptionServices;
+using System.Text;
 using System.Threading;
 using System.Xml;
 using Bola.Goblin;
@@ -66,6 +67,12 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		}
 	}
 
+	/// <summary>Sends an engine message, such as Start or Update, to one behaviour.</summary>
+	static void Send(MonoBehaviour behaviour, string message)
+	{
+		behaviour.GetType().GetMethod(message, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(behaviour, null);
+	}
+
 	static BolaAction Action(string name, params string[] arguments)
 	{
 		Dictionary<string, GameObject> found = new Dictionary<string, GameObject>();
@@ -94,13 +101,14 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 	{
 		Town(false);
 		Assert.Equal("Walk to the cave ledge.", ActionTranslator.Translate("(action=walk character=goblin from=camp to=caveLedge)"));
-		Assert.Equal("Take the money.", ActionTranslator.Translate("(action=pickup character=goblin item=money_2 location=camp)"));
+		Assert.Equal("Steal the money.", ActionTranslator.Translate("(action=pickup character=goblin item=money_2 location=camp)"));
 		Assert.Equal("Steal the torch.", ActionTranslator.Translate("(action=pickup character=goblin item=torch location=tavern)"));
 		Assert.Equal("Take the sword.", ActionTranslator.Translate("(action=pickup character=goblin item=sword location=cave)"));
 		Assert.Equal("Give the money to...", ActionTranslator.Translate("@(action=give character=goblin item=spell_money receiver=something location=camp)"));
 		Assert.Equal("Drink the ale.", ActionTranslator.Translate("(action=eat character=goblin food=ale)"));
 		Assert.Equal("Eat the tonic.", ActionTranslator.Translate("(action=eat character=goblin food=tonic)"));
 		Assert.Equal("Poison...", ActionTranslator.Translate("I2(action=poison character=goblin poison=something food=something)"));
+		Assert.Equal("Poison the Inn.", ActionTranslator.Translate("I2(action=poison character=goblin poison=poison food=Inn2)"));
 		Assert.Equal("Cast \"Kill\" on the witch", ActionTranslator.Translate("@(action=cast_kill_spell character=goblin spell=kill_spell target=witch location=camp)"));
 		Assert.Equal("Examine the Light spell.", ActionTranslator.Translate("(action=lookat character=goblin item=light_spell)"));
 		// A wrong number of arguments or an unknown action gives the text back as it came.
@@ -153,14 +161,15 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		BolaClient client = Town(true);
 		ExecutionManager manager = client.executionManager;
 		manager.client = client;
-		manager.Start();
 		Frame.pause = false;
 		Frame.bubbleOn = false;
 		Frame sidebar = Find("Sidebar").GetComponent<Frame>();
 		Plan plan = new Plan(new List<BolaAction> {
 			Action("lookat", "character", "witch", "item", "money"),
-			Action("lookat", "character", "witch", "item", "sword") });
+			Action("lookat", "character", "witch", "item", "money_2") });
+		// The engine may start the manager after another part has set its plan.
 		manager.SetPlan(plan);
+		manager.Start();
 
 		manager.Update();
 		Assert.Equal("A few coins.", sidebar.message);
@@ -170,7 +179,7 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		Frame.bubbleOn = false;
 		manager.Update();
 		Assert.Equal(new[] { 0 }, manager.completedActions);
-		Assert.Equal("A rusty sword.", sidebar.message);
+		Assert.Equal("Blood money.", sidebar.message);
 
 		Find("merchant").GetComponent<UnitController>().alive = false;
 		Frame.pause = false;
@@ -179,12 +188,19 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		manager.Update();
 		Assert.Empty(manager.queuedActions);
 		Assert.Empty(manager.currentActions);
-		Assert.Equal("A rusty sword.", sidebar.message);
+		Assert.Equal("Blood money.", sidebar.message);
 
-		// A plan appended with its orderings joins the manager's plan.
-		manager.AppendPlan(plan);
-		Assert.Equal(2, manager.plan.steps.Count);
-		Assert.Equal(2, manager.plan.orderings.Count);
+		// A plan appended once the last has ended runs too, in the order its step ids give.
+		manager.Update();
+		Plan more = new Plan();
+		more.steps.Add(3, Action("lookat", "character", "witch", "item", "money_2"));
+		more.steps.Add(5, Action("lookat", "character", "witch", "item", "money"));
+		more.AddOrdering(new[] { 5, 3 });
+		Frame.pause = false;
+		Frame.bubbleOn = false;
+		manager.AppendPlan(more);
+		manager.Update();
+		Assert.Equal("A few coins.", sidebar.message);
 	}
 
 	[Fact]
@@ -209,6 +225,30 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		Finish(client.GetPlan(new GetPlanRequest(plan)));
 		Assert.IsType<WALK>(client.executionManager.plan.steps[0]);
 		Assert.Equal(new[] { 0 }, client.executionManager.queuedActions);
+
+		// Replies that come together or in parts are told apart, and an id given twice keeps the later reply.
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+		socket.Connect((IPEndPoint)server.LocalEndpoint);
+		SocketListener listener = new SocketListener(socket);
+		using (Socket planner = server.AcceptSocket())
+		{
+			planner.Send(Encoding.ASCII.GetBytes("<AbortPlanResponse transaction=\"1\"/><SetProblemResponse transaction=\"2\"><problem>"));
+			Thread.Sleep(100);
+			planner.Send(Encoding.ASCII.GetBytes("goblin</problem></SetProblemResponse><AbortPlanResponse transaction=\"1\"></AbortPlanResponse><AbortPlanResponse transaction=\"3\"/>"));
+			reply = null;
+			for (int i = 0; i < 5000 && reply == null; i++)
+			{
+				Thread.Sleep(1);
+				reply = listener.GetMessage(3);
+			}
+		}
+		Assert.NotNull(reply);
+		Assert.Equal("<AbortPlanResponse transaction=\"1\"></AbortPlanResponse>", listener.GetMessage(1));
+		Assert.Equal("<SetProblemResponse transaction=\"2\"><problem>goblin</problem></SetProblemResponse>", listener.GetMessage(2));
+		socket.Close();
+		server.Stop();
 	}
 
 	[Fact]
@@ -290,6 +330,63 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		Assert.Equal(new[] { Find("market") }, camp.getPath("market"));
 		Assert.Equal(new[] { Find("tower") }, camp.getPath("tower"));
 		Assert.Null(camp.getPath("camp"));
+	}
+
+	[Fact]
+	public void RadialSlicesOfALongMenuAndOfAScaledWheel()
+	{
+		Town(false);
+		new GameObject("goblin").AddComponent<UnitController>();
+		RadialGUI radial = Find("RadialGUI").GetComponent<RadialGUI>();
+		Interactive witch = Find("witch").GetComponent<Interactive>();
+		witch.options = new[] { Interact.Walk, Interact.Take, Interact.Give, Interact.Poison, Interact.Eat, Interact.TalkTo, Interact.LookAt };
+		radial.recent = -1;
+		radial.clickPosition = new Vector3(640, 450, 0);
+		Event.current = new Event { type = EventType.Layout };
+		string Hover(float x, float y)
+		{
+			radial.clicked = witch.gameObject;
+			radial.enabled = true;
+			Input.mousePosition = new Vector3(x, Screen.height - y, 0);
+			Send(radial, "OnGUI");
+			return (string)typeof(RadialGUI).GetField("message", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(radial);
+		}
+		// Seven options make fourteen slices of 25.7 degrees; the left end of the upper arc is the last.
+		Assert.Equal("Examine the witch.", Hover(520, 448));
+		// Start scales the wheel, drawn imgDim wide, once; it is hovered only where it is drawn.
+		radial.scaleFactor = 2;
+		Send(radial, "Start");
+		Assert.Equal(600, radial.imgDim);
+		Assert.Equal("Select an Action!", Hover(640, 50));
+	}
+
+	[Fact]
+	public void ChemistHoldsOutAHandToTakeOrGive()
+	{
+		Town(false);
+		animContChemist chemist = Find("chemist").GetComponent<animContChemist>();
+		Send(chemist, "Start");
+		Find("chemist").GetComponent<UnitController>().MyState = "GIVING";
+		Send(chemist, "Update");
+		Assert.Equal("action5", chemist.myAnim.clip);
+	}
+
+	[Fact]
+	public void PoisonAtNoManaIsRefused()
+	{
+		Town(false);
+		Frame frame = Find("Sidebar").GetComponent<Frame>();
+		Send(frame, "Start");
+		BolaManager.planningMode = true;
+		Frame.manna = 0;
+		UnitController witch = Find("witch").GetComponent<UnitController>();
+		witch.myInventory[0] = Find("poison");
+		witch.myInventory[1] = Find("ale");
+		// Checking a poison takes a point of mana too, so it is refused below zero.
+		Find("BolaManager").GetComponent<BolaManager>().Manage("(action=poison character=witch poison=poison food=ale)");
+		Assert.Equal("You've run out of mana! Try a shorter plan.", frame.message);
+		Assert.Empty(frame.GetActions());
+		Frame.manna = Frame.MANNA_RESET;
 	}
 
 	[Fact]

@@ -52,6 +52,7 @@ namespace Bola.Goblin
 		/// </summary>
 		public void SetPlan(Plan plan) {
 			Reset();
+			initialized = true;
 
             foreach (KeyValuePair<int, BolaAction> step in plan.steps) {
                 this.plan.AppendAction(step.Key, step.Value);
@@ -81,8 +82,11 @@ namespace Bola.Goblin
 				int x = plan.steps.IndexOfKey(pair[0]);
 				int y = plan.steps.IndexOfKey(pair[1]);
 				
-				this.plan.AddOrdering(new int[] { x, y });
+				this.plan.AddOrdering(pair);
             }
+			orderings = this.plan.orderings;
+			queuedArray = queuedActions.ToArray();
+			abortPlan = false;
 		}
 		
 		/// <summary>

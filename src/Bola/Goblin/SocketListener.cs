@@ -4,6 +4,8 @@ using System.Text;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Bola.Goblin
@@ -24,7 +26,7 @@ namespace Bola.Goblin
             this.socket = socket;
             socketStream = new NetworkStream( this.socket );
             reader = new BinaryReader( socketStream );
-            transactionResults = new Dictionary<int, string>();
+            transactionResults = new ConcurrentDictionary<int, string>();
             Start();
         }
         #endregion
@@ -34,7 +36,7 @@ namespace Bola.Goblin
         #region GetMessage        
         /// <summary>
         /// Returns the reply for transactionID once and removes it, or returns null if it has not
-        /// arrived yet. The dictionary is shared with the listener thread.
+        /// arrived yet. The dictionary is shared with the listener thread, so it is a concurrent one.
         /// </summary>
         public string GetMessage(Int32 transactionID)
         {
@@ -42,7 +44,7 @@ namespace Bola.Goblin
             if( transactionResults.ContainsKey(transactionID) )
             {  
                 transactionResults.TryGetValue(transactionID, out response);
-                transactionResults.Remove(transactionID); //Removes message from the queue.
+                transactionResults.TryRemove(transactionID, out response); //Removes message from the queue.
                 return response;
             }
             return null;
@@ -54,7 +56,7 @@ namespace Bola.Goblin
 			{
 			if ( transactionResults.ContainsKey( transactionID ) )
 				{
-				transactionResults.Remove( transactionID ); //Removes message from the queue.
+				transactionResults.TryRemove( transactionID, out _ ); //Removes message from the queue.
                 }
             }
         #endregion
@@ -65,6 +67,8 @@ namespace Bola.Goblin
         /// </summary>
         public override void RunThread()
         {
+            // What is read after the end of one reply is the start of the next, so it is kept.
+            StringBuilder stringBuffer = new StringBuilder();
             while (socket.Connected)
             {
                 XmlDocument xmlDoc = new XmlDocument();
@@ -72,7 +76,6 @@ namespace Bola.Goblin
                 // entities.
                 xmlDoc.XmlResolver = null;
                 string returnValue;
-                StringBuilder stringBuffer = new StringBuilder();
 
 
                 if (socketStream.CanRead)
@@ -80,39 +83,51 @@ namespace Bola.Goblin
                     Byte[] readBuffer = new Byte[1024];
                     Int32 numberOfBytesRead = 0;
 
-                    // A reply is taken to be everything read until the stream has no more data
-                    // waiting, so a reply split across a pause becomes two parts, and two replies
-                    // sent together become one.
-                    do
+                    // Reading goes on until the buffer holds a whole reply, however it was split;
+                    // a reply read with it waits in the buffer for the next turn.
+                    while (ReplyLength(stringBuffer.ToString()) < 0)
                     {
                         numberOfBytesRead = socketStream.Read(readBuffer, 0, readBuffer.Length);
+                        // The server has closed the connection.
+                        if (numberOfBytesRead == 0) return;
                         // Bytes are decoded as ASCII, so any non-ASCII byte turns into '?'.
                         stringBuffer.AppendFormat("{0}", Encoding.ASCII.GetString(readBuffer, 0, numberOfBytesRead));
-                    }while (socketStream.DataAvailable && socket.Connected);
+                    }
                 }
                 else
                 {
                     Debug.Log("SocketListener: Read Error");
                 }
 
-                returnValue = stringBuffer.ToString();
+                returnValue = stringBuffer.ToString(0, ReplyLength(stringBuffer.ToString()));
+                stringBuffer.Remove(0, returnValue.Length);
 
-                // A partial or malformed reply throws here and ends the loop.
+                // A malformed reply throws here and ends the loop.
                 xmlDoc.LoadXml( returnValue );
 
                 XmlNode root = xmlDoc.DocumentElement;
                 Int32 transaction = Convert.ToInt32( root.Attributes[ "transaction" ].Value );
 
-                // Add throws if the same transaction number arrives twice before it is collected.
-                transactionResults.Add( transaction, returnValue );
+                // A transaction number that arrives twice before it is collected keeps the later reply.
+                transactionResults[ transaction ] = returnValue;
             }
+        }
+
+        /// <summary>
+        /// The length of the first whole reply in text, or -1: after any XML declaration, a reply
+        /// ends where its root element closes, as "<Root .../>" or "<Root ...>...</Root>".
+        /// </summary>
+        static int ReplyLength(string text)
+        {
+            Match reply = Regex.Match(text, @"^\s*(<\?.*?\?>\s*)?<(\w+)[^>]*?(/>|>.*?</\2\s*>)", RegexOptions.Singleline);
+            return reply.Success ? reply.Index + reply.Length : -1;
         }
         #endregion
 
         
 
         #region variables
-        Dictionary<int, string>         transactionResults;
+        ConcurrentDictionary<int, string> transactionResults;
 
         Socket                          socket;
         NetworkStream                   socketStream;
