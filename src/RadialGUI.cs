@@ -215,8 +215,9 @@ public class RadialGUI : MonoBehaviour {
 
     private bool IsMouseOnWheelMenu(Vector2 mousePos)
     {
-        // Only the upper half, in screen space, is selectable.
-        if (mousePos.y > clickPosition.y)
+        // Only the upper half, in screen space, is selectable; level with the centre, the left end
+        // would give an angle of 180 degrees, one slice past the last option.
+        if (mousePos.y >= clickPosition.y)
         {
             return false;
         }

@@ -353,6 +353,7 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		}
 		// Seven options make fourteen slices of 25.7 degrees; the left end of the upper arc is the last.
 		Assert.Equal("Examine the witch.", Hover(520, 448));
+		Assert.Equal("Select an Action!", Hover(520, 450));
 		// Start scales the wheel, drawn imgDim wide, once; it is hovered only where it is drawn.
 		radial.scaleFactor = 2;
 		Send(radial, "Start");
