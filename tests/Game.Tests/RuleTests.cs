@@ -211,13 +211,17 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		client.SendToServer("<SetProblemRequest transaction=\"41\"><problem>goblin</problem></SetProblemRequest>");
 		Thread.Sleep(100);
 		client.SendToServer("<AbortPlanReport transaction=\"42\"/>");
-		string reply = null;
-		for (int i = 0; i < 5000 && reply == null; i++)
+		string Await(SocketListener listener, int transaction)
 		{
-			Thread.Sleep(1);
-			reply = client.socketListener.GetMessage(42);
+			string reply = null;
+			for (int i = 0; i < 5000 && reply == null; i++)
+			{
+				Thread.Sleep(1);
+				reply = listener.GetMessage(transaction);
+			}
+			return reply;
 		}
-		Assert.Equal("<AbortPlanResponse transaction=\"42\"/>", reply);
+		Assert.Equal("<AbortPlanResponse transaction=\"42\"/>", Await(client.socketListener, 42));
 		Assert.Null(client.socketListener.GetMessage(42));
 		Assert.Equal("<SetProblemResponse transaction=\"41\"/>", client.socketListener.GetMessage(41));
 
@@ -231,22 +235,16 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		server.Start();
 		Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 		socket.Connect((IPEndPoint)server.LocalEndpoint);
-		SocketListener listener = new SocketListener(socket);
+		SocketListener replies = new SocketListener(socket);
 		using (Socket planner = server.AcceptSocket())
 		{
 			planner.Send(Encoding.ASCII.GetBytes("<AbortPlanResponse transaction=\"1\"/><SetProblemResponse transaction=\"2\"><problem>"));
 			Thread.Sleep(100);
 			planner.Send(Encoding.ASCII.GetBytes("goblin</problem></SetProblemResponse><AbortPlanResponse transaction=\"1\"></AbortPlanResponse><AbortPlanResponse transaction=\"3\"/>"));
-			reply = null;
-			for (int i = 0; i < 5000 && reply == null; i++)
-			{
-				Thread.Sleep(1);
-				reply = listener.GetMessage(3);
-			}
+			Assert.NotNull(Await(replies, 3));
 		}
-		Assert.NotNull(reply);
-		Assert.Equal("<AbortPlanResponse transaction=\"1\"></AbortPlanResponse>", listener.GetMessage(1));
-		Assert.Equal("<SetProblemResponse transaction=\"2\"><problem>goblin</problem></SetProblemResponse>", listener.GetMessage(2));
+		Assert.Equal("<AbortPlanResponse transaction=\"1\"></AbortPlanResponse>", replies.GetMessage(1));
+		Assert.Equal("<SetProblemResponse transaction=\"2\"><problem>goblin</problem></SetProblemResponse>", replies.GetMessage(2));
 		socket.Close();
 		server.Stop();
 	}
@@ -313,11 +311,10 @@ public class RuleTests : IClassFixture<RuleTests.Planner>
 		cameras.CutToCam("market", "market", merchant.gameObject);
 		Assert.True(market.enabled && !camp.enabled);
 		// Update, sent by the engine, keeps the cut while the merchant acts and ends it after.
-		System.Reflection.MethodInfo update = typeof(CinematicController).GetMethod("Update", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		update.Invoke(cameras, null);
+		Send(cameras, "Update");
 		Assert.Equal("CUTTING", cameras.camState);
 		merchant.MyState = "IDLE";
-		update.Invoke(cameras, null);
+		Send(cameras, "Update");
 		Assert.Equal("IDLE", cameras.camState);
 		Assert.True(camp.enabled && !market.enabled);
 	}

@@ -76,6 +76,7 @@ namespace Bola.Goblin
                 // entities.
                 xmlDoc.XmlResolver = null;
                 string returnValue;
+                int replyLength = -1;
 
 
                 if (socketStream.CanRead)
@@ -85,7 +86,7 @@ namespace Bola.Goblin
 
                     // Reading goes on until the buffer holds a whole reply, however it was split;
                     // a reply read with it waits in the buffer for the next turn.
-                    while (ReplyLength(stringBuffer.ToString()) < 0)
+                    while ((replyLength = ReplyLength(stringBuffer.ToString())) < 0)
                     {
                         numberOfBytesRead = socketStream.Read(readBuffer, 0, readBuffer.Length);
                         // The server has closed the connection.
@@ -99,8 +100,8 @@ namespace Bola.Goblin
                     Debug.Log("SocketListener: Read Error");
                 }
 
-                returnValue = stringBuffer.ToString(0, ReplyLength(stringBuffer.ToString()));
-                stringBuffer.Remove(0, returnValue.Length);
+                returnValue = stringBuffer.ToString(0, replyLength);
+                stringBuffer.Remove(0, replyLength);
 
                 // A malformed reply throws here and ends the loop.
                 xmlDoc.LoadXml( returnValue );
