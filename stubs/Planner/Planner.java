@@ -4,6 +4,7 @@
 import java.io.BufferedReader;
 import java.io.InputStreamReader;
 import java.io.OutputStream;
+import java.io.PrintStream;
 import java.io.StringReader;
 import java.io.StringWriter;
 import java.net.InetAddress;
@@ -24,6 +25,12 @@ import org.xml.sax.InputSource;
 public class Planner {
     public static void main(String[] args) throws Exception {
         int port = args.length > 0 ? Integer.parseInt(args[0]) : 7777;
+        // The first reply loads the XML classes, which is slow; made unseen before the port opens,
+        // the game's connect waits for it, as it waits for a real planner to start.
+        PrintStream shown = System.out;
+        System.setOut(new PrintStream(OutputStream.nullOutputStream()));
+        reply("<GetPlanRequest transaction=\"0\"><plan/></GetPlanRequest>");
+        System.setOut(shown);
         try (ServerSocket server = new ServerSocket(port, 50, InetAddress.getLoopbackAddress())) {
             while (true) {
                 Socket client = server.accept();
