@@ -148,8 +148,7 @@ public class LevelController : MonoBehaviour
 		// Spawnpoints[0], so that array must not be empty.
 		if ( mainChar == null )
 		{	
-			GameObject sir = (mainCharPattern as GameObject);
-			mainChar = Instantiate(sir, Spawnpoints[0].transform.position, Quaternion.identity) as GameObject;
+			mainChar = Instantiate(mainCharPattern, Spawnpoints[0].transform.position, Quaternion.identity) as GameObject;
 			mainChar.name = "goblin";
 			// A newly created character that belongs to another level goes to sleep at once.
 			if ( !((UnitController) mainChar.GetComponent("UnitController")).hibernating && ((UnitController) mainChar.GetComponent("UnitController")).MyActiveLvl != Application.loadedLevel )
