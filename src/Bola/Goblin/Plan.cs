@@ -75,9 +75,9 @@ namespace Bola.Goblin
 
             //Parse orderings
             xmlSteps = xmlDoc.GetElementsByTagName("ordering");
-            foreach (XmlNode step in xmlSteps)
+            foreach (XmlNode ordering in xmlSteps)
             {
-                orderings.Add(ParseOrdering((XmlElement)step));
+                orderings.Add(ParseOrdering((XmlElement)ordering));
             }
         }
 
@@ -133,10 +133,10 @@ namespace Bola.Goblin
 
 
         // Convert an <ordering> element with <tail> and <head> children into an array of integers {tail, head}
-        public static int[] ParseOrdering(XmlElement step)
+        public static int[] ParseOrdering(XmlElement ordering)
         {
-            int firstStep = Convert.ToInt32(step.GetElementsByTagName("tail")[0].InnerText);
-            int secondStep = Convert.ToInt32(step.GetElementsByTagName("head")[0].InnerText);
+            int firstStep = Convert.ToInt32(ordering.GetElementsByTagName("tail")[0].InnerText);
+            int secondStep = Convert.ToInt32(ordering.GetElementsByTagName("head")[0].InnerText);
             return new int[] { firstStep, secondStep };
         }
 
