@@ -58,7 +58,7 @@ public class dirtyMenu : MonoBehaviour
 	void Start ()
 	{
 		// Fixed 1280x768 layout; it is not scaled to the real screen size.
-		screenRect = new Rect(0, 0, 1280, 768);
+		screenRect = new Rect(0, 0, Frame.resolution[0], Frame.resolution[1]);
 		
 		play = menuSkin.GetStyle("Play");
 		credits = menuSkin.GetStyle("Credits");
